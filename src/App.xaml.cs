@@ -6,7 +6,7 @@ using System.Reflection;
 using System.Windows;
 using QR_Coder.QrCode;
 using QR_Coder.QrCode.PayloadGenerators;
-using QR_Coder.QrCode.QrCodeGenerator;
+using static QR_Coder.QrCode.QrCodeGenerator;
 using QR_Coder.Utils;
 
 namespace QR_Coder;

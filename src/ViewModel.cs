@@ -443,8 +443,7 @@ namespace QR_Coder
 				if (value == _qrMailMailto) return;
 				_qrMailMailto = value;
 				OnPropertyChanged();
-				// If neither mail format is set, GetPayload falls back to the MATMSG iPad
-				// encoding.
+				// If neither mail format is set, GetPayload falls back to the SMTP encoding.
 				if (value)
 					QrMailMatmsg = false;
 			}
@@ -974,7 +973,7 @@ namespace QR_Coder
 			}
 		}
 
-		[CmdLineParam("locgeo", "Generate a Google location", 2, null, true)]
+		[CmdLineParam("locgoogle", "Generate a Google location", 2, null, true)]
 		public bool QrGeoGoogle
 		{
 			get { return _qrGeoGoogle; }
@@ -1386,16 +1385,16 @@ namespace QR_Coder
 
 				if (QrMail)
 					return new Mail(QrMailTo, QrMailSubject, QrMailBody,
-					                QrMailMailto ? MailEncoding.MailtoStandard :
-					                QrMailMatmsg ? MailEncoding.MatmsgOutlook :
-					                MailEncoding.MatmsgIpad).ToString();
+					                QrMailMailto ? MailEncoding.Mailto :
+					                QrMailMatmsg ? MailEncoding.Matmsg :
+					                MailEncoding.Smtp).ToString();
 
 				if (QrPhone)
 					return new PhoneNumber(QrPhoneText).ToString();
 
 				if (QrCalender)
 					return new CalendarEvent(QrCalSubject, QrCalDescription, QrCalLocation, QrCalStart, QrCalEnd, QrCalAllDay,
-					                         QrCalUniversal ? EventEncoding.Universal : EventEncoding.iCal).ToString();
+					                         QrCalUniversal ? EventEncoding.Universal : EventEncoding.CalComplete).ToString();
 
 				if (QrContact)
 					return new Contact(QrContactName, QrContactSurname, QrContactSalutation, QrContactTitle, QrContactCompany,
@@ -1406,7 +1405,7 @@ namespace QR_Coder
 					                   QrContactEmailHome).ToString();
 
 				if (QrLocation)
-					return new Geolocation(QrGeoLatitude, QrGeoLongitude, Convert.ToInt32(QrGeoHeight), QrGeoGeo ? GeolocationEncoding.Geo : GeolocationEncoding.Google).ToString();
+					return new Geolocation(QrGeoLatitude, QrGeoLongitude, Convert.ToInt32(QrGeoHeight), QrGeoGeo ? GeolocationEncoding.Geo : GeolocationEncoding.GoogleMaps).ToString();
 
 				if (QrGuid)
 					return Guid.TryParse(QrGuidGuid, out var g) ? g.PackGuid() : "Not a valid GUID!";
@@ -1498,7 +1497,7 @@ namespace QR_Coder
 										switch (Type.GetTypeCode(p.PropertyType))
 										{
 											case TypeCode.DateTime:
-												lines.Add(new ParameterHelp(attrib.Name, attrib.Format ?? "<dd.mm.yyyy hh:mm>",
+												lines.Add(new ParameterHelp(attrib.Name, attrib.Format ?? "<yyyy-mm-dd hh:mm>",
 												                            attrib.Description, attrib.Indentation));
 												break;
 											case TypeCode.Decimal:

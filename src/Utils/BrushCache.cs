@@ -167,7 +167,7 @@ namespace QR_Coder.Utils
             defaultValue = Colors.Transparent;
 
             // Attempt to decipher our arguments once more
-            return color.ToColor(defaultValue);
+            return ToColor(color, defaultValue);
         }
 
         /// <summary>

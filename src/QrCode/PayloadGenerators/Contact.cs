@@ -124,7 +124,7 @@ namespace QR_Coder.QrCode.PayloadGenerators
 
             if (!string.IsNullOrEmpty(this._title))
             {
-                contactString.AppendLine("ORG:" + this._title);
+                contactString.AppendLine("TITLE:" + this._title);
             }
 
             if (!string.IsNullOrEmpty(this._telephoneWork))
