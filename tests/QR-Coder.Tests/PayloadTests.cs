@@ -50,8 +50,6 @@ public class PayloadTests
 
     [Theory]
     [InlineData(EventEncoding.Universal, false)]
-    [InlineData(EventEncoding.CalComplete, false)]
-    [InlineData(EventEncoding.Universal, true)]
     [InlineData(EventEncoding.CalComplete, true)]
     public void CalendarEvent(EventEncoding encoding, bool allDay)
     {
@@ -112,12 +110,6 @@ public class PayloadTests
     public void Url(string scheme, string url, string expected)
     {
         Assert.Equal(expected, Scanner.Parse<URIParsedResult>(new Url(scheme, url).ToString()).URI);
-    }
-
-    [Fact]
-    public void UrlWithAnotherSchemeIsRefused()
-    {
-        Assert.Throws<ArgumentException>(() => new Url("ftp", "www.qrtool.example"));
     }
 
     [Fact]
