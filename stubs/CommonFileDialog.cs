@@ -29,7 +29,7 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
         public string ExtensionList { get; }
     }
 
-    public abstract class CommonFileDialog
+    public abstract class CommonFileDialog : IDisposable
     {
         /// <summary>
         /// The common dialogs came with Windows Vista (NT 6.0).
@@ -65,6 +65,13 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 
             FileName = dialog.FileName;
             return CommonFileDialogResult.Ok;
+        }
+
+        /// <summary>
+        /// The Microsoft.Win32 dialogs behind this stand-in hold nothing native to release.
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 

@@ -67,7 +67,7 @@ namespace QR_Coder.Utils
             // dialog otherwise.
             if (CommonFileDialog.IsPlatformSupported)
             {
-                var dialog = new CommonSaveFileDialog
+                using var dialog = new CommonSaveFileDialog
                 {
                     InitialDirectory = initialDirectory,
                     Title = title,
@@ -111,6 +111,7 @@ namespace QR_Coder.Utils
 
                 var dialog = new SaveFileDialog()
                 {
+                    Title = title,
                     DefaultExt = defaultExtension,
                     Filter = filter.ToString(),
                     InitialDirectory = initialDirectory,
@@ -137,7 +138,7 @@ namespace QR_Coder.Utils
         {
             if (CommonFileDialog.IsPlatformSupported)
             {
-                var dialog = new CommonOpenFileDialog
+                using var dialog = new CommonOpenFileDialog
                 {
                     InitialDirectory = initialDirectory,
                     Title = title,
@@ -178,6 +179,7 @@ namespace QR_Coder.Utils
 
                 var dialog = new OpenFileDialog()
                 {
+                    Title = title,
                     DefaultExt = defaultExtension,
                     Filter = filter.ToString(),
                     InitialDirectory = initialDirectory,

@@ -168,8 +168,8 @@ namespace QR_Coder.QrCode.PayloadGenerators
 
             // Stamped at call time, so two calls on the same contact give different text and a
             // different QR code.
-            contactString.AppendLine(string.Format("REV:{0:yyyyMMdd}T{1:HHmmss}Z",
-                     System.DateTime.Now, System.DateTime.Now));
+            contactString.AppendLine(string.Format("REV:{0:yyyyMMdd}T{0:HHmmss}Z",
+                     System.DateTime.UtcNow));
 
             // Append, not AppendLine, so the result has no trailing newline.
             contactString.Append("END:VCARD");
