@@ -138,7 +138,7 @@ namespace QR_Coder
 					// QrGuidGenerate is a command, not a settable value, so its key is turned into
 					// a fresh GUID instead of going through reflection.
 					if      (d.Key == "QrGuidGenerate")                       QrGuidGuid                = Guid.NewGuid().ToString("D");
-					else if (thisProperties.TryGetValue(d.Key, out var kv1)) kv1.SetValue(this, d.Value);
+					else if (thisProperties.TryGetValue(d.Key, out var property)) property.SetValue(this, d.Value);
 				}
 			}
 

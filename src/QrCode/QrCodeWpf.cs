@@ -39,10 +39,10 @@ namespace QR_Coder.QrCode
         {
             // Each string may be a colour name or a 6- or 8-digit hex value, with or without '#'.
             // An empty or unparseable string yields Transparent.
-            Color backgroundColor = darkColorHtmlHex.ToColor();
-            Color foregroundColor = lightColorHtmlHex.ToColor();
+            Color darkColor = darkColorHtmlHex.ToColor();
+            Color lightColor = lightColorHtmlHex.ToColor();
 
-            return GetGraphic(pixelsPerModule, backgroundColor, foregroundColor, drawQuietZones);
+            return GetGraphic(pixelsPerModule, darkColor, lightColor, drawQuietZones);
         }
 
         /// <summary>

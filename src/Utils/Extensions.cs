@@ -96,16 +96,16 @@ namespace QR_Coder.Utils
 
                 if (filters != null)
                 {
-                    // Despite its name, this flag becomes true after the first pair, so '|' is
-                    // written only between pairs.
-                    bool first = false;
+                    // This flag becomes true after the first pair, so '|' is written only between
+                    // pairs.
+                    bool afterFirst = false;
                     foreach (var (text, pattern) in filters)
                     {
-                        if (first) filter.Append("|");
+                        if (afterFirst) filter.Append("|");
                         filter.Append(text);
                         filter.Append("|");
                         filter.Append(pattern);
-                        first = true;
+                        afterFirst = true;
                     }
                 }
 
@@ -166,14 +166,14 @@ namespace QR_Coder.Utils
                 if (filters != null)
                 {
                     // True after the first pair, so the separator goes only between pairs.
-                    bool first = false;
+                    bool afterFirst = false;
                     foreach (var (text, pattern) in filters)
                     {
-                        if (first) filter.Append("|");
+                        if (afterFirst) filter.Append("|");
                         filter.Append(text);
                         filter.Append("|");
                         filter.Append(pattern);
-                        first = true;
+                        afterFirst = true;
                     }
                 }
 
