@@ -1251,7 +1251,7 @@ namespace QR_Coder
 			{
 				var p = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
 
-				fileName = _mainWindow.SaveFileDialogEx("Save QR Code as ...", $"QrCode", "",
+				fileName = _mainWindow.SaveFileDialogEx("Save QR Code as ...", "QrCode", "",
 				                                        new List<(string name, string pattern)>
 				                                        {
 					                                        ("PNG", "*.png"),

@@ -103,9 +103,8 @@ namespace QR_Coder.Utils
             switch (color)
             {
                 case Color c:
-                    return (Color)color;
-                case DrawingColor _:
-                    var drawingColor = (DrawingColor)color;
+                    return c;
+                case DrawingColor drawingColor:
                     if (drawingColor != DrawingColor.Empty)
                         return Color.FromArgb(drawingColor.A, drawingColor.R, drawingColor.G, drawingColor.B);
                     break;
@@ -125,7 +124,6 @@ namespace QR_Coder.Utils
             if (result != null)
                 return result.Value;
 
-            Color newColor;
             switch (colorHexString.Length)
             {
                 // RRGGBB, fully opaque. Example: "FF8000" gives R 255, G 128, B 0. The byte casts
